@@ -35,21 +35,21 @@ public class AchievementHandler : MonoBehaviour {
 	}
 
 	public void TenFinesPaid(){
-		// The check reads the stored count before this call adds one, so "Felon achieved" first
-		// logs on the eleventh call and again on every later call.
+		// The fine is counted before the check, so "Felon achieved" first logs on the tenth call
+		// and again on every later call.
+		PlayerPrefs.SetInt(StaticVariables.sv_iprefFinePaid,PlayerPrefs.GetInt(StaticVariables.sv_iprefFinePaid)+1);
 		if (PlayerPrefs.GetInt(StaticVariables.sv_iprefFinePaid)>=10) {
 			Debug.Log ("Felon achieved");
 		}
-		PlayerPrefs.SetInt(StaticVariables.sv_iprefFinePaid,PlayerPrefs.GetInt(StaticVariables.sv_iprefFinePaid)+1);
 		Debug.Log ("Felon");
 	}
 	public void RecklessDriver(){
-		// The count is read before the increment, so the award logs from the twenty-first crash
+		// The crash is counted before the check, so the award logs from the twentieth crash
 		// onward.
+		PlayerPrefs.SetInt(StaticVariables.sv_iprefCrashNumber,PlayerPrefs.GetInt(StaticVariables.sv_iprefCrashNumber)+1);
 		if (PlayerPrefs.GetInt(StaticVariables.sv_iprefCrashNumber)>=20) {
 			Debug.Log ("Reckless Driver achieved");
 		}
-		PlayerPrefs.SetInt(StaticVariables.sv_iprefCrashNumber,PlayerPrefs.GetInt(StaticVariables.sv_iprefCrashNumber)+1);
 		Debug.Log ("Reckless Driver");
 	}
 
