@@ -19,7 +19,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return PlayerLoop.components.OfType<T>().FirstOrDefault(c => (c as MonoBehaviour).gameObject.activeSelf);
+            return PlayerLoop.components.Where(c => c.gameObject.activeSelf).OfType<T>().FirstOrDefault();
         }
 
         // There is one scene here, so nothing is unloaded.
