@@ -169,8 +169,9 @@ public class AdsManager : ReadXML
         {
 
             // Applied codes are stored as one string, each code prefixed with "_". For example,
-            // after "ABC" the value is "_ABC", and after "XY" as well it is "_ABC_XY".
-            if (!PlayerPrefs.GetString("PromoSuccessCodes", string.Empty).Contains("_" + promoSuccessCode))
+            // after "ABC" the value is "_ABC", and after "XY" as well it is "_ABC_XY". A code is
+            // matched whole, between separators, so "AB" is not taken as used after "ABC".
+            if (!(PlayerPrefs.GetString("PromoSuccessCodes", string.Empty) + "_").Contains("_" + promoSuccessCode + "_"))
             {
                 PlayerPrefs.SetString("PromoSuccessCodes", PlayerPrefs.GetString("PromoSuccessCodes") + "_" + promoSuccessCode);
                 PromoSuccess();

@@ -106,6 +106,7 @@ public class JobTests
         Start();
         Assert.Contains("Promo code applied successfully", Play("AdsManager ShowPromoPopup", "AdsManager PromoCallback BUSFAN"));
         Assert.Contains("Promo code is valid for one time", Play("AdsManager PromoCallback BUSFAN"));
+        Assert.Contains("Promo code applied successfully", Play("AdsManager promoSuccessCode BUS", "AdsManager PromoCallback BUS"));
         Assert.Contains("Invalid code entered", Play("AdsManager PromoCallback WRONG"));
         Assert.Contains("Invalid code entered", Play("AdsManager PromoCallback \"\""));
     }
