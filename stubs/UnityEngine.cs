@@ -35,7 +35,7 @@ namespace UnityEngine
 
         public static bool operator ==(Object a, Object b)
         {
-            return a ? (bool)b && ReferenceEquals(a, b) : !b;
+            return a ? b && ReferenceEquals(a, b) : !b;
         }
 
         public static bool operator !=(Object a, Object b)
